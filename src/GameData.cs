@@ -90,6 +90,7 @@ public class GameData {
 		sr.Close();
 		sr.Dispose();
 		pd.initializeWithFileData(str);
+		lanData.type=(LanguageData.LanType)pd.lanType;
 	}
 	public void saveFileData(){
 		FileInfo fullSaveFile = new FileInfo(Application.persistentDataPath+ "/" +"FileData"+".txt");

@@ -37,7 +37,7 @@ public class PlayerData  {
 	public string serialize(){
 		
 		string autoStr;
-		if(GameObject.Find("Script").GetComponent<Main>().mode==gameMode.CM){
+		if(GameObject.Find("Script").GetComponent<Main>().mode==Main.PlayMode.Endless){
 			autoStr=GameObject.Find("Script").GetComponent<Main>().GetSaveData();
 			// An untouched board reports "default,0,0,0"; the earlier saved board is kept instead
 			// of overwriting it.

@@ -1,0 +1,6 @@
+public class LanguageData {
+
+	public enum LanType { English, ChineseT, ChineseS }
+
+	public LanType type;
+}
