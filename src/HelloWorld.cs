@@ -69,14 +69,14 @@ public class HelloWorld : MonoBehaviour {
 	public void LocalizeTitle() {
 		if (GameData.instance ().lanData.type == LanguageData.LanType.English) {
 			//英文
-			title.transform.Find("en_title").gameObject.SetActive(false);
+			title.transform.Find("en_title").gameObject.SetActive(true);
 			title.transform.Find("zht_title").gameObject.SetActive(false);
-			title.transform.Find("zh_title").gameObject.SetActive(true);
+			title.transform.Find("zh_title").gameObject.SetActive(false);
 		}else if(GameData.instance ().lanData.type == LanguageData.LanType.ChineseT){
 			//繁體
 			title.transform.Find("en_title").gameObject.SetActive(false);
-			title.transform.Find("zht_title").gameObject.SetActive(false);
-			title.transform.Find("zh_title").gameObject.SetActive(true);
+			title.transform.Find("zht_title").gameObject.SetActive(true);
+			title.transform.Find("zh_title").gameObject.SetActive(false);
 		}else{
 			//简体中文
 			title.transform.Find("en_title").gameObject.SetActive(false);
@@ -170,7 +170,7 @@ public class HelloWorld : MonoBehaviour {
 			iTween.MoveTo (Camera.main.gameObject, iTween.Hash (
 				"position", new Vector3 (0, 0, -10)
 				, "time", 1f
-				, "ease", DG.Tweening.Ease.InBack));
+				, "easetype", iTween.EaseType.easeInBack));
 			GameObject.Find ("Script").GetComponent<Main> ().mode = Main.PlayMode.Endless;
 			GameObject.Find ("Script").GetComponent<Main> ().CleanBoard ();
 			// Endless mode continues saved progress; BackToMenu saves it again.
@@ -191,7 +191,7 @@ public class HelloWorld : MonoBehaviour {
 			iTween.MoveTo (Camera.main.gameObject, iTween.Hash (
 				"position", new Vector3 (0, 0, -10)
 				, "time", 1f
-				, "ease", DG.Tweening.Ease.InBack));
+				, "easetype", iTween.EaseType.easeInBack));
 			GameObject.Find ("Script").GetComponent<Main> ().mode = Main.PlayMode.Advert;
 			GameObject.Find ("Script").GetComponent<AdvertMode> ().ShowIntroduce ();
 			GameObject.Find ("Script").GetComponent<GameUI> ().HidePlayerUI ();
@@ -213,7 +213,7 @@ public class HelloWorld : MonoBehaviour {
 			iTween.MoveTo (Camera.main.gameObject, iTween.Hash (
 				"position", new Vector3 (0, 0, -10)
 				, "time", 1f
-				, "ease", DG.Tweening.Ease.InBack));
+				, "easetype", iTween.EaseType.easeInBack));
 			GameObject.Find ("Script").GetComponent<Main> ().mode = Main.PlayMode.Time;
 			GameObject.Find ("Script").GetComponent<Main> ().CleanBoard ();
 			GameObject.Find ("Script").GetComponent<GameUI> ().HidePlayerUI ();

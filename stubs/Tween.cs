@@ -54,6 +54,7 @@ namespace DG.Tweening {
 }
 
 public class iTween {
+	public enum EaseType { linear, easeInBack }
 	public static Hashtable Hash(params object[] pairs) {
 		var hash = new Hashtable();
 		for (int i = 0; i < pairs.Length; i += 2) hash[pairs[i]] = pairs[i + 1];
@@ -62,6 +63,6 @@ public class iTween {
 	public static void MoveTo(GameObject target, Hashtable args) {
 		var to = (Vector3)args["position"];
 		new DG.Tweening.Tween(args["time"] as float? ?? 1, () => { var from = target.transform.position; return k => target.transform.position = from + (to - from) * k; })
-			.SetEase(args["ease"] as DG.Tweening.Ease? ?? DG.Tweening.Ease.Linear);
+			.SetEase(args["easetype"] as EaseType? == EaseType.easeInBack ? DG.Tweening.Ease.InBack : DG.Tweening.Ease.Linear);
 	}
 }

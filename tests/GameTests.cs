@@ -87,6 +87,11 @@ public class GameTests {
 		Assert.False(Shown("HelloWorld/Line") || Shown("HelloWorld/tap"));
 		Assert.True(Shown("HelloWorld/title/zh_title"));
 		Assert.False(Shown("HelloWorld/title/en_title") || Shown("HelloWorld/title/zht_title"));
+		foreach (var (language, title) in new[] { (LanguageData.LanType.English, "en_title"), (LanguageData.LanType.ChineseT, "zht_title") }) {
+			GameData.instance().lanData.type = language;
+			hello.ShowMenu();
+			Assert.Equal(new[] { title }, new[] { "en_title", "zht_title", "zh_title" }.Where(t => Shown("HelloWorld/title/" + t)));
+		}
 		Host.Click();
 		Host.Run(1);
 		Assert.Equal(Main.PlayMode.None, main.mode);
