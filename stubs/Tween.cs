@@ -54,7 +54,7 @@ namespace DG.Tweening {
 }
 
 public class iTween {
-	public enum EaseType { linear, easeInBack }
+	public enum EaseType { easeInBack }
 	public static Hashtable Hash(params object[] pairs) {
 		var hash = new Hashtable();
 		for (int i = 0; i < pairs.Length; i += 2) hash[pairs[i]] = pairs[i + 1];
