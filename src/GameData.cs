@@ -4,7 +4,7 @@ using System.IO;
 public class GameData {
 	public bool isDebug=false;
 	private bool debug_isiPad=false;
-	public bool isEevryplayEnable=false;
+	public bool isEveryplayEnable=false;
 
 	public string APPID="YOUR_STORE_APP_ID";
 
