@@ -233,7 +233,7 @@ public class HelloWorld : MonoBehaviour {
 		GameObject MenuButton = ResponderDialog.transform.Find ("MenuButton").gameObject;
 		GameObject RetryButton = ResponderDialog.transform.Find ("RetryButton").gameObject;
 		GameObject GetBtn = ResponderDialog.transform.Find ("GetBtn").gameObject;
-		GameObject Price = ResponderDialog.transform.Find ("WordText").gameObject;
+		GameObject WordText = ResponderDialog.transform.Find ("WordText").gameObject;
 		GameObject bgbutton = ResponderDialog.transform.Find ("bgbutton").gameObject;
 		GameObject Words = ResponderDialog.transform.Find ("Words").gameObject;
 
@@ -241,12 +241,12 @@ public class HelloWorld : MonoBehaviour {
 		Sprite sp2 = Resources.Load ("tips2", typeof(Sprite)) as Sprite;
 		if (mode == 1) {
 			GetBtn.GetComponent<Image> ().sprite = sp;
-			Price.GetComponent<Text>().text = "解锁挑战模式";
+			WordText.GetComponent<Text>().text = "解锁挑战模式";
 			Words.GetComponent<Text>().text = "是否花一元解锁挑战模式？";
 		} 
 		else {
 			GetBtn.GetComponent<Image> ().sprite = sp2;
-			Price.GetComponent<Text>().text = "解锁计时模式";
+			WordText.GetComponent<Text>().text = "解锁计时模式";
 			Words.GetComponent<Text>().text = "是否花一元解锁计时模式？";
 		}
 		GetBtn.SetActive (true);
