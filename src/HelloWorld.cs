@@ -256,9 +256,9 @@ public class HelloWorld : MonoBehaviour {
 		Color fadeColor = bgbutton.GetComponent<Image> ().color;
 		fadeColor.a = 0.5f;
 		// The backdrop button stays disabled during the 1s fade-in and is re-enabled by
-		// closePromotionAdable, so a click cannot close the dialog while it opens.
+		// enableClosePromotion, so a click cannot close the dialog while it opens.
 		bgbutton.GetComponent<Button> ().enabled = false;
-		bgbutton.GetComponent<Image> ().DOColor (fadeColor, 1).OnComplete (closePromotionAdable);
+		bgbutton.GetComponent<Image> ().DOColor (fadeColor, 1).OnComplete (enableClosePromotion);
 
 		ResponderDialog.transform.Find ("WordText").GetComponent<Text> ().DOFade (1, 0.5f);
 		ResponderDialog.transform.Find ("Words").GetComponent<Text> ().DOFade (1, 0.5f);
@@ -277,7 +277,7 @@ public class HelloWorld : MonoBehaviour {
 
 	}
 
-	void closePromotionAdable(){
+	void enableClosePromotion(){
 		GameObject bgbutton = ResponderDialog.transform.Find ("bgbutton").gameObject;
 		bgbutton.GetComponent<Button> ().enabled = true;
 	}
