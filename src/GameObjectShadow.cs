@@ -11,7 +11,7 @@ public class GameObjectShadow : MonoBehaviour {
 		Refresh();
 	}
 	public void Refresh(){
-		Sprite sp=gameObject.GetComponent<SpriteRenderer> ().sprite as Sprite;
+		Sprite sp=gameObject.GetComponent<SpriteRenderer> ().sprite;
 		
 		if(shadow==null)
 		{

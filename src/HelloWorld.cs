@@ -293,7 +293,7 @@ public class HelloWorld : MonoBehaviour {
 		ResponderDialog.transform.Find ("LINE").DOScale (new Vector3 (0, 1, 0), 0.35f).SetEase (Ease.InBack);
 		ResponderDialog.transform.Find ("GetBtn").GetComponent<Image> ().DOFade (0, 0.5f);
 		ResponderDialog.transform.Find ("Image").DOScale (Vector3.zero, 0.35f).SetEase (Ease.InBack);
-		ResponderDialog.transform.Find ("Image").DORotate (new Vector3 (0, 0, 0), 0.35f, RotateMode.Fast).SetEase (Ease.InBack);
+		ResponderDialog.transform.Find ("Image").DORotate (Vector3.zero, 0.35f, RotateMode.Fast).SetEase (Ease.InBack);
 		Color fadeColor = bgbutton.GetComponent<Image> ().color;
 		fadeColor.a = 0.0f;
 		// The dialog is deactivated only after a 0.5s delay plus a 0.5s fade, once the 0.35s and

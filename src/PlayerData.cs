@@ -75,7 +75,7 @@ public class PlayerData  {
 		skinStr=skinStr.TrimEnd(',');
 		// No field may contain '^', and the board string in field 3 must not either.
 		return tips.ToString()+"^"+level.ToString()+"^"+AD.ToString()+"^"+
-			autoStr+"^"+tipsPoolStr+"^"+firstHint.ToString()+"^"+skinID.ToString()+"^"+skinStr.ToString();;
+			autoStr+"^"+tipsPoolStr+"^"+firstHint.ToString()+"^"+skinID.ToString()+"^"+skinStr;
 		
 	}	
 	public void initialize(string str){
